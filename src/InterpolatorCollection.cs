@@ -25,7 +25,7 @@ public sealed class InterpolatorCollection
 
     /// <summary>Creates a new Interpolator.</summary>
     public Interpolator NewInterpolator(float start, float end, float length, Action<Interpolator> step,
-                                        Action<Interpolator> completed)
+                                        Action<Interpolator> completed = null)
     {
         return NewInterpolator(start, end, length, InterpolatorScales.Linear, step, completed);
     }

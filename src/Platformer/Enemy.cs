@@ -216,7 +216,7 @@ namespace Platformer
                 if(distance <= minimumDistance)
                 {
                     // WaitingTime is read as milliseconds and converted to seconds.
-                    waitTime = TargetedPanty.WaitingTime / 1000.0f;
+                    waitTime = (float)(TargetedPanty.WaitingTime / 1000.0f);
                     if(Type == EnemyType.Oyaji) waitTime /= 3;
                 }
                     

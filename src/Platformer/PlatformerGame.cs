@@ -418,7 +418,7 @@ namespace Platformer {
                 Color.White,
                 0.0f,
                 Vector2.Zero,
-                SpriteEffects.FlipVertically,
+                SpriteEffects.None,
                 0.50f);
 
             spriteBatch.End();
@@ -512,7 +512,7 @@ namespace Platformer {
             spriteBatch.Begin(SpriteSortMode.Deferred, customBS, SamplerState.PointClamp, null, null);
             // Same size, drawn at the origin with scale 1, so the light map covers the scene
             // exactly.
-            spriteBatch.Draw(lightingRT, Vector2.Zero, null, Color.White, 0, Vector2.Zero, 1, SpriteEffects.FlipVertically, 0.5f);
+            spriteBatch.Draw(lightingRT, Vector2.Zero, null, Color.White, 0, Vector2.Zero, 1, SpriteEffects.None, 0.5f);
             spriteBatch.End();
 
             spriteBatch.Begin(SpriteSortMode.Deferred, null, SamplerState.PointClamp, null, null);

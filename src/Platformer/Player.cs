@@ -275,7 +275,9 @@ namespace Platformer
                     if (depth == Vector2.Zero)
                         continue;
 
-                    if (Math.Abs(depth.Y) < Math.Abs(depth.X) || collision == TileCollision.Platform)
+                    // A tie goes to the Y axis, so a floor corner overlapped by one pixel each way
+                    // holds the player up instead of pushing it back.
+                    if (Math.Abs(depth.Y) <= Math.Abs(depth.X) || collision == TileCollision.Platform)
                     {
                         // Crossing a tile's top from above lands on it.
                         if (previousBottom <= tileBounds.Top)

@@ -22,7 +22,7 @@ namespace Platformer
 
         // Constants for controlling vertical movement
         private const float MaxJumpTime = 0.35f;
-        private const float JumpLaunchVelocity = -1750.0f;
+        private const float JumpLaunchVelocity = -1900.0f;
         private const float GravityAcceleration = 1900.0f;
         private const float MaxFallSpeed = 275.0f;
         private const float JumpControlPower = 0.14f;

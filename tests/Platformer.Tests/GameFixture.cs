@@ -103,6 +103,21 @@ public abstract class GameTest
         Assert.True(condition(), "condition not met within " + frames + " frames");
     }
 
+    /// <summary>Runs body with the console written to the given writer.</summary>
+    protected static void WithConsole(TextWriter console, Action body)
+    {
+        TextWriter stdout = Console.Out;
+        Console.SetOut(console);
+        try
+        {
+            body();
+        }
+        finally
+        {
+            Console.SetOut(stdout);
+        }
+    }
+
     protected void Draw()
     {
         Call(game, "Draw", new GameTime(total, Frame));

@@ -17,9 +17,7 @@ public class JobTests : GameTest
         Play(() =>
         {
             StringWriter console = new StringWriter();
-            TextWriter stdout = Console.Out;
-            Console.SetOut(console);
-            try
+            WithConsole(console, () =>
             {
                 game.GoToTitleScreen();
                 Assert.True(game.LogoScreen.IsActive);
@@ -39,11 +37,7 @@ public class JobTests : GameTest
                 StepUntil(() => !game.StoryScreen.IsActive, 40);
                 Assert.EndsWith("playing GameDevMain.mp3 (loop)", console.ToString().Trim());
                 Assert.Equal("ROOM: 20", Hud("myRoomString"));
-            }
-            finally
-            {
-                Console.SetOut(stdout);
-            }
+            });
         });
     }
 
@@ -222,9 +216,7 @@ public class JobTests : GameTest
         Play(() =>
         {
             StringWriter console = new StringWriter();
-            TextWriter stdout = Console.Out;
-            Console.SetOut(console);
-            try
+            WithConsole(console, () =>
             {
                 LoadRoom(19);
                 game.LoadNextLevel();
@@ -240,11 +232,7 @@ public class JobTests : GameTest
                 Assert.False(game.GameFinishedScreen.IsActive);
                 Assert.True(game.LogoScreen.IsActive);
                 Assert.Contains("stopped MaisonEnd.mp3", console.ToString());
-            }
-            finally
-            {
-                Console.SetOut(stdout);
-            }
+            });
         });
     }
 

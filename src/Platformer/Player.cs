@@ -18,7 +18,6 @@ namespace Platformer
         private const float AirDragFactor = 0.58f;
         /// <summary>Walking moves at this share of the running speed.</summary>
         private const float WalkFactor = 0.7f;
-        private const float MoveStickScale = 1.0f;
 
         // Constants for controlling vertical movement
         private const float MaxJumpTime = 0.35f;
@@ -162,7 +161,7 @@ namespace Platformer
         /// </summary>
         private void GetInput(KeyboardState keyboardState, GamePadState gamePadState)
         {
-            movement = gamePadState.ThumbSticks.Left.X * MoveStickScale;
+            movement = gamePadState.ThumbSticks.Left.X;
             // Ignore small movements to prevent running in place.
             if (Math.Abs(movement) < 0.5f)
                 movement = 0.0f;

@@ -42,10 +42,6 @@ namespace Platformer
         /// <summary>Traces taken in this room.</summary>
         public int PhonesCatched = 0;
 
-        public Level Level
-        {
-            get { return level; }
-        }
         Level level;
 
         public bool IsAlive
@@ -109,10 +105,10 @@ namespace Platformer
         public void loadPlayerSprite(bool guyIsSelected)
         {
             string spriteSet = guyIsSelected ? "Sprites/Player/Guy/" : "Sprites/Player/Girl/";
-            idleAnimation = new Animation(Level.Content.Load<Texture2D>(spriteSet + "Idle"), 0.1f, true);
-            walkAnimation = new Animation(Level.Content.Load<Texture2D>(spriteSet + "Walk"), 0.1f, true);
-            jumpAnimation = new Animation(Level.Content.Load<Texture2D>(spriteSet + "Jump"), 0.1f, false);
-            dieAnimation = new Animation(Level.Content.Load<Texture2D>(spriteSet + "Die"), 0.1f, false);
+            idleAnimation = new Animation(level.Content.Load<Texture2D>(spriteSet + "Idle"), 0.1f, true);
+            walkAnimation = new Animation(level.Content.Load<Texture2D>(spriteSet + "Walk"), 0.1f, true);
+            jumpAnimation = new Animation(level.Content.Load<Texture2D>(spriteSet + "Jump"), 0.1f, false);
+            dieAnimation = new Animation(level.Content.Load<Texture2D>(spriteSet + "Die"), 0.1f, false);
 
             // The box is 40% of the frame wide, centred, and 80% tall, resting on the frame bottom.
             int width = (int)(idleAnimation.FrameWidth * 0.4);
@@ -265,11 +261,11 @@ namespace Platformer
             {
                 for (int x = leftTile; x <= rightTile; ++x)
                 {
-                    TileCollision collision = Level.GetCollision(x, y);
+                    TileCollision collision = level.GetCollision(x, y);
                     if (collision == TileCollision.Passable)
                         continue;
 
-                    Rectangle tileBounds = Level.GetBounds(x, y);
+                    Rectangle tileBounds = level.GetBounds(x, y);
                     Vector2 depth = bounds.GetIntersectionDepth(tileBounds);
                     if (depth == Vector2.Zero)
                         continue;

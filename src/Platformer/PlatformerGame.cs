@@ -191,6 +191,8 @@ namespace Platformer {
             PressStartScreen = new PressStartScreen(Content, this);
             StoryScreen = new StoryScreen(Content, this);
             GameOverScreen = new GameOverScreen(Content, this);
+            GameFinishedScreen = new GameFinished(Content, this);
+            Level.TotalScore = 0;
             levelIndex = -1;
 		}
 			

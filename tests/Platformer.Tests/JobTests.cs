@@ -189,6 +189,7 @@ public class JobTests : GameTest
     {
         Play(() =>
         {
+            Level.LevelScore = 100;
             LoadRoom(3);
             for (int lives = 2; lives >= 0; lives--)
             {
@@ -207,6 +208,11 @@ public class JobTests : GameTest
             Press(Keys.Enter);
             Assert.True(game.LogoScreen.IsActive);
             Assert.False(game.GameOverScreen.IsActive);
+
+            // The next game, started as the story ends, does not keep this one's score.
+            game.LogoScreen.IsActive = false;
+            game.LoadNextLevel();
+            Assert.Equal("SCORE: 0", Hud("myScoreString"));
         });
     }
 
@@ -218,20 +224,25 @@ public class JobTests : GameTest
             StringWriter console = new StringWriter();
             WithConsole(console, () =>
             {
-                LoadRoom(19);
-                game.LoadNextLevel();
-                Assert.True(game.GameFinishedScreen.IsActive);
+                // A second ending in the same run starts over: music and a scroll from the top.
+                for (int ending = 1; ending <= 2; ending++)
+                {
+                    LoadRoom(19);
+                    game.LoadNextLevel();
+                    game.LogoScreen.IsActive = false;
+                    Assert.True(game.GameFinishedScreen.IsActive);
 
-                Sprite credits = (Sprite)Get(game.GameFinishedScreen, "creditsMiddle");
-                Step(20);
-                Assert.Equal(360f, credits.Position.Y);
-                StepUntil(() => credits.Position.Y == -1094f, 300, Keys.Space);
-                Assert.Contains("playing MaisonEnd.mp3", console.ToString());
+                    Sprite credits = (Sprite)Get(game.GameFinishedScreen, "creditsMiddle");
+                    Step(20);
+                    Assert.Equal(360f, credits.Position.Y);
+                    StepUntil(() => credits.Position.Y == -1094f, 300, Keys.Space);
+                    Assert.Equal(ending, console.ToString().Split("playing MaisonEnd.mp3").Length - 1);
 
-                Press(Keys.Space);
-                Assert.False(game.GameFinishedScreen.IsActive);
-                Assert.True(game.LogoScreen.IsActive);
-                Assert.Contains("stopped MaisonEnd.mp3", console.ToString());
+                    Press(Keys.Space);
+                    Assert.False(game.GameFinishedScreen.IsActive);
+                    Assert.True(game.LogoScreen.IsActive);
+                    Assert.Contains("stopped MaisonEnd.mp3", console.ToString());
+                }
             });
         });
     }

@@ -91,7 +91,7 @@ namespace Platformer
                 while (line != null)
                 {
                     if (lines.Count > 0 && line.Length != lines[0].Length)
-                        throw new Exception(String.Format("The length of line {0} is different from all preceeding lines.", lines.Count));
+                        throw new Exception(String.Format("Line {0} of the room (counting from 0) is not as long as the first line.", lines.Count));
                     lines.Add(line);
                     line = reader.ReadLine();
                 }
@@ -103,9 +103,9 @@ namespace Platformer
                     tiles[x, y] = LoadTile(lines[y][x], x, y);
 
             if (player == null)
-                throw new NotSupportedException("A level must have a starting point.");
+                throw new NotSupportedException("The room has no player start (P).");
             if (exit == InvalidPosition)
-                throw new NotSupportedException("A level must have an exit.");
+                throw new NotSupportedException("The room has no exit (X).");
 
             doorTexture = Content.Load<Texture2D>("Tiles/Exit");
             DoorGlow = new Glow(this, "Sprites/Glow", new Vector2(-65f, -65f));
@@ -142,7 +142,7 @@ namespace Platformer
                     enemies.Add(new Enemy(this, bottomCenter, "Oyaji", tileType == 'o' ? FaceDirection.Left : FaceDirection.Right));
                     return new Tile(null, TileCollision.Passable);
                 default:
-                    throw new NotSupportedException(String.Format("Unsupported tile type character '{0}' at position {1}, {2}.", tileType, x, y));
+                    throw new NotSupportedException(String.Format("Unknown character '{0}' in the room at column {1}, row {2} (counting from 0).", tileType, x, y));
             }
         }
 

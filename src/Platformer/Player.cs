@@ -146,7 +146,7 @@ namespace Platformer
                     sprite.PlayAnimation(idleAnimation);
             }
 
-            // Clear input.
+            // This frame's input is spent; the next frame reads its own.
             movement = 0.0f;
             isJumping = false;
         }
@@ -158,7 +158,7 @@ namespace Platformer
         private void GetInput(KeyboardState keyboardState, GamePadState gamePadState)
         {
             movement = gamePadState.ThumbSticks.Left.X;
-            // Ignore small movements to prevent running in place.
+            // A stick barely off centre leaves the player standing.
             if (Math.Abs(movement) < 0.5f)
                 movement = 0.0f;
 

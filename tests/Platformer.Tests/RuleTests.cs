@@ -14,10 +14,10 @@ public class RuleTests : GameTest
     {
         Play(() =>
         {
-            Assert.Contains("'?' at position 2, 1", Assert.Throws<NotSupportedException>(() => Room("#..#", "#P?X", "####")).Message);
-            Assert.Contains("line 1", Assert.Throws<Exception>(() => Room("#..#", "#P.X#", "####")).Message);
-            Assert.Contains("starting point", Assert.Throws<NotSupportedException>(() => Room("#..#", "#..X", "####")).Message);
-            Assert.Contains("exit", Assert.Throws<NotSupportedException>(() => Room("#..#", "#P..", "####")).Message);
+            Assert.Contains("'?' in the room at column 2, row 1", Assert.Throws<NotSupportedException>(() => Room("#..#", "#P?X", "####")).Message);
+            Assert.Contains("Line 1 of the room", Assert.Throws<Exception>(() => Room("#..#", "#P.X#", "####")).Message);
+            Assert.Contains("no player start", Assert.Throws<NotSupportedException>(() => Room("#..#", "#..X", "####")).Message);
+            Assert.Contains("no exit", Assert.Throws<NotSupportedException>(() => Room("#..#", "#P..", "####")).Message);
         });
     }
 

@@ -254,12 +254,8 @@ namespace Platformer
                 // If we are about to run into a wall or off a cliff, start waiting.
                 if (Level.GetCollision(tileX + (int)direction, tileY - 1) == TileCollision.Impassable || Level.GetCollision(tileX + (int)direction, tileY) == TileCollision.Passable)
                 {
-                    // Only patrolling enemies stop at an edge; chasing or scolding ones stand
-                    // still there without a wait timer and never turn.
-                    if(State == EnemyState.LookingForPlayer)
-                    {
-                        waitTime = MaxWaitTime;
-                    }
+                    // Every enemy waits at an edge, then turns; a chase ends there.
+                    waitTime = MaxWaitTime;
                 }
                 else
                 {

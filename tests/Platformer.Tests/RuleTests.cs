@@ -36,14 +36,14 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void APatrollingEnemyWaitsAtALedgeThenTurnsBack()
+    public void APatrollingOrChasingEnemyWaitsAtALedgeThenTurnsBack()
     {
         Play(() =>
         {
             Level level = Room(
                 "#..............#",
                 "#P.O..........X#",
-                "########.......#",
+                "########..######",
                 "################");
             Enemy enemy = level.enemies[0];
             StepUntil(() => enemy.waitTime > 0, 120);
@@ -53,6 +53,18 @@ public class RuleTests : GameTest
             Step(20);
             Assert.Equal(ledge, enemy.Position.X);
             Step(20);
+            Assert.True(enemy.Position.X < ledge);
+
+            // A chase toward a panty across the gap also ends in a wait and a turn.
+            level.StartNewLife();
+            Panty panty = new Panty(level, new Vector2(200, 40), 0, Vector2.Zero);
+            level.panties.Add(panty);
+            StepUntil(() => enemy.TargetedPanty == panty, 120);
+            StepUntil(() => enemy.waitTime > 0, 60);
+            ledge = enemy.Position.X;
+            Step(40);
+            Assert.Null(enemy.TargetedPanty);
+            Assert.Equal(EnemyState.LookingForPlayer, enemy.State);
             Assert.True(enemy.Position.X < ledge);
         });
     }

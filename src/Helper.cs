@@ -12,10 +12,7 @@ public static class Helper
     /// </summary>
     public static Vector2 AngleToV2(float angle, float length)
     {
-        Vector2 vector2 = Vector2.Zero;
-        vector2.X = (float)Math.Cos((double)angle) * length;
-        vector2.Y = (float)Math.Sin((double)angle) * length;
-        return vector2;
+        return new Vector2((float)Math.Cos(angle) * length, (float)Math.Sin(angle) * length);
     }
 
     /// <summary>

@@ -269,9 +269,9 @@ namespace Platformer
             this.Glow.Update(gameTime, position, direction);
             
             
-            Vector2 gluglu = new Vector2(0, -63);
-            if(direction == FaceDirection.Left) gluglu.X = -30;
-            WhatSprite.Position = position+gluglu;
+            Vector2 whatSpriteOffset = new Vector2(0, -63);
+            if(direction == FaceDirection.Left) whatSpriteOffset.X = -30;
+            WhatSprite.Position = position+whatSpriteOffset;
 
             whatSpriteBlinkTimer -= gameTime.ElapsedGameTime.TotalMilliseconds;
             if(whatSpriteBlinkTimer < 0.0)

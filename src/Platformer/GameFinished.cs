@@ -92,7 +92,7 @@ namespace Platformer
                         PlatformerGame.BGMPlayer.Dispose();
                     }
                     // Play the new one
-                    PlatformerGame.BGMPlayer = PlatformerGame.CreaditsBGM.CreatePlayer();
+                    PlatformerGame.BGMPlayer = PlatformerGame.CreditsBGM.CreatePlayer();
                     PlatformerGame.BGMPlayer.Loop = true;
                     PlatformerGame.BGMPlayer.Play();
 

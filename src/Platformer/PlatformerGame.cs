@@ -18,7 +18,7 @@ namespace Platformer {
     public class PlatformerGame : Game {
         public static Bgm StoryBGM = new Bgm("/Application/Content/Sounds/GameDevIntro.mp3");
         public static Bgm MainBGM = new Bgm("/Application/Content/Sounds/GameDevMain.mp3");
-        public static Bgm CreaditsBGM = new Bgm("/Application/Content/Sounds/MaisonEnd.mp3");
+        public static Bgm CreditsBGM = new Bgm("/Application/Content/Sounds/MaisonEnd.mp3");
         public enum ScreenModeEnum {VITA}; 
         /// <summary>
         /// Level files run from Content/Levels/0.txt to 19.txt. The last-room check compares

@@ -21,8 +21,8 @@ namespace Platformer {
         public static Bgm CreditsBGM = new Bgm("/Application/Content/Sounds/MaisonEnd.mp3");
         public enum ScreenModeEnum {VITA}; 
         /// <summary>
-        /// Level files run from Content/Levels/0.txt to 19.txt. The last-room check compares
-        /// against 19, so both must change together.
+        /// Level files run from Content/Levels/0.txt to 19.txt; finishing the last one ends the
+        /// game.
         /// </summary>
         const int numberOfLevels = 20;
         // Resources for drawing.
@@ -354,7 +354,7 @@ namespace Platformer {
 
             // There is no return here, so the index wraps to 0 and room 0 loads behind the ending
             // screen.
-            if (levelIndex == 19)
+            if (levelIndex == numberOfLevels - 1)
             {
                 GameFinishedScreen.IsActive = true;
                 // handle BGM null

@@ -197,7 +197,7 @@ namespace Platformer
             // Get the panty's bounding rectangle and find neighboring tiles.
             Rectangle bounds = BoundingRectangle;
             // Subtracting one after Ceiling keeps an edge lying exactly on a tile boundary out of
-            // the next tile. With 40-pixel tiles, Left 40 and Right 80 cover only column 1.
+            // the next tile. With 20-pixel tiles, Left 20 and Right 40 cover only column 1.
             int leftTile = (int)Math.Floor((float)bounds.Left / Tile.Width);
             int rightTile = (int)Math.Ceiling(((float)bounds.Right / Tile.Width)) - 1;
             int topTile = (int)Math.Floor((float)bounds.Top / Tile.Height);
